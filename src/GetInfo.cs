@@ -251,7 +251,7 @@ namespace ProcessManager
                                 try { if (MainFileVersionInfo.FileVersion.Trim() == string.Empty) { VLevel++; } }//进程版本信息
                                 catch (NullReferenceException) { VLevel++; }
                             }
-                            catch (System.ComponentModel.Win32Exception) { hIcon = SystemIcons.Application; }//32位任务没有权限读取64位进程
+                            catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException) { hIcon = SystemIcons.Application; }//32位任务没有权限读取64位进程
                             // The image key is the PID string. The new item names the same key as
                             // its image, so the two must stay in step.
                             hpImageList.Images.Add(proccses.Id.ToString(), hIcon);
@@ -628,7 +628,7 @@ namespace ProcessManager
                         }
                     }
                 }
-                catch (System.ComponentModel.Win32Exception) { }//需要管理员权限才能查看
+                catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException) { }//需要管理员权限才能查看
             }
             catch (ArgumentException) { }//进程已终止，运行程序出错
         }
@@ -944,7 +944,7 @@ namespace ProcessManager
                         try { if (MainFileVersionInfo.FileVersion.Trim() == string.Empty) { VLevel++; } }//进程版本信息
                         catch (NullReferenceException) { VLevel++; }
                     }
-                    catch (System.ComponentModel.Win32Exception) { hIcon = System.Drawing.SystemIcons.Application; }//32位任务没有权限读取64位进程
+                    catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException) { hIcon = System.Drawing.SystemIcons.Application; }//32位任务没有权限读取64位进程
                     // Images.Add takes the PID as key. It runs once per process here, unlike the
                     // dedupe check used for module icons.
                     hpImageList.Images.Add(proccses.Id.ToString(), hIcon);
@@ -1046,7 +1046,7 @@ namespace ProcessManager
                     // FullName is the path after prefix stripping, so no "\??\" appears.
                     hlbpFile.Items.Add("目标路径:" + MainFileInfo.FullName);//进程可执行文件绝对路径
                 }
-                catch (System.ComponentModel.Win32Exception)
+                catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException)
                 {
                     hlbpFile.BeginUpdate();
                     hlbpFile.Items.Add("映像文件:N/A");//进程可执行映像文件名
@@ -1276,7 +1276,7 @@ namespace ProcessManager
                         hlvpModulesInfo.EndUpdate();
                     }
                 }
-                catch (System.ComponentModel.Win32Exception) { }//需要管理员权限才能查看
+                catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException) { }//需要管理员权限才能查看
             }
             catch (ArgumentException) { }//进程已终止，运行程序出错
         }

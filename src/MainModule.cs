@@ -235,7 +235,7 @@ namespace ProcessManager
                         sw.WriteLine("目标路径:" + myFileVersionInfo.FileName);
                         sw.WriteLine();
                         sw.WriteLine();
-                    } catch (System.ComponentModel.Win32Exception) {
+                    } catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException) {
                         sw.WriteLine("描述:N/A");
                         sw.WriteLine();
                         sw.WriteLine("开发商:N/A");
