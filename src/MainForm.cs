@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
@@ -899,10 +900,22 @@ namespace ProcessManager
         /// </summary>
         private void tmRefresh_Tick(object sender, EventArgs e)
         {
-            // Mono 在 Process 对象被回收之前保留其进程句柄，已退出进程的 PID 仍能由 GetProcessById 找到；
-            // 先回收上一次刷新留下的 Process 对象，退出的进程才会从列表中删除
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
+            // Mono 不会察觉非子进程的退出，GetProcessById 仍能找到已退出的进程；对已不在系统进程列表中的行
+            // 等待 0 毫秒，Mono 才把它记为已退出，GetProcessesInfoUpdate 才会删除该行
+            List<string> running = new List<string>();
+            foreach (Process pProcess in Process.GetProcesses())
+            {
+                running.Add(pProcess.Id.ToString());
+            }
+            foreach (ListViewItem lvi in lvProcesses.Items)
+            {
+                if (running.Contains(lvi.SubItems[1].Text)) continue;
+                try
+                {
+                    Process.GetProcessById(Int32.Parse(lvi.SubItems[1].Text)).WaitForExit(0);
+                }
+                catch (ArgumentException) { }//进程已退出
+            }
             hGetInfo.GetProcessesInfoUpdate();
             if (tcProcess.SelectedTab == tpInfo)
             {
