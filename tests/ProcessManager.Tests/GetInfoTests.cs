@@ -136,8 +136,8 @@ namespace ProcessManager.Tests
                     Assert.NotNull(row);
                     Assert.Equal("☆☆☆☆☆", row.SubItems[9].Text);
                     Assert.True(views.Info.pImageList.Images.ContainsKey(orphan.Id.ToString()));
+                    // 主窗口在选中行时填充显示的文件选项卡
                     row.Selected = true;
-                    views.Info.GetProcessFile();
                     Assert.Equal("目标路径:N/A", views.File.Items[views.File.Items.Count - 1]);
                     views.Info.GetProcessModulesInfo();
                     views.Info.GetProcessModulesInfoUpdate();

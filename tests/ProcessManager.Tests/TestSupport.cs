@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -85,40 +86,25 @@ namespace ProcessManager.Tests
     }
 
     /// <summary>
-    /// GetInfo 与 MainModule 连接到新建的控件与图标列表，连接方式同 MainForm
+    /// 主窗口（不显示，不启动计时器）中已连接好控件的 GetInfo 与 MainModule，由测试直接调用
     /// </summary>
     internal sealed class Views : IDisposable
     {
-        public readonly GetInfo Info = new GetInfo();
-        public readonly MainModule Module = new MainModule();
-        public readonly ListView Processes = new ListView();
-        public readonly ListBox File = new ListBox();
-        public readonly ListView Details = new ListView();
-        public readonly ListView Modules = new ListView();
-        public readonly ListView Threads = new ListView();
-        public readonly ListView Services = new ListView();
-        public readonly ListView Windows = new ListView();
-        public readonly ListView Filter = new ListView();
-        public readonly NotifyIcon Notify = new NotifyIcon();
+        private readonly MainForm form = new MainForm();
 
         public Views()
         {
-            Info.MainlvProcesses = Processes;
-            Info.MainlbpFile = File;
-            Info.MainlvpInfo = Details;
-            Info.MainlvpModulesInfo = Modules;
-            Info.MainlvpThreadsInfo = Threads;
-            Info.MainlvpService = Services;
-            Info.MainlvpWindowInfo = Windows;
-            Info.MainNotifyIconFlags = Notify;
-            Module.MainlvFilter = Filter;
-            Processes.SmallImageList = Info.pImageList;
-            Modules.SmallImageList = Info.pmImageList;
-            Services.SmallImageList = Info.psImageList;
-            Windows.SmallImageList = Info.pwImageList;
             // Mono 的 ListView 只有在窗口句柄创建后才记录选中项
             IntPtr handle = Processes.Handle;
         }
+
+        public GetInfo Info { get { return (GetInfo)Field("hGetInfo"); } }
+        public MainModule Module { get { return (MainModule)Field("hMainModule"); } }
+        public ListView Processes { get { return Find<ListView>("lvProcesses"); } }
+        public ListBox File { get { return Find<ListBox>("lbpFile"); } }
+        public ListView Details { get { return Find<ListView>("lvpInfo"); } }
+        public ListView Modules { get { return Find<ListView>("lvpModulesInfo"); } }
+        public ListView Services { get { return Find<ListView>("lvpService"); } }
 
         /// <summary>
         /// 填充进程列表并选中 pid 所在行，如同用户在主窗口中点选
@@ -129,13 +115,19 @@ namespace ProcessManager.Tests
             TestSupport.Row(Processes, pid).Selected = true;
         }
 
+        private object Field(string name)
+        {
+            return typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        private T Find<T>(string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
         public void Dispose()
         {
-            foreach (Control control in new Control[] { Processes, File, Details, Modules, Threads, Services, Windows, Filter })
-            {
-                control.Dispose();
-            }
-            Notify.Dispose();
+            form.Dispose();
         }
     }
 }
