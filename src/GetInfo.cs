@@ -255,9 +255,6 @@ namespace ProcessManager
                             // The image key is the PID string. The new item names the same key as
                             // its image, so the two must stay in step.
                             hpImageList.Images.Add(proccses.Id.ToString(), hIcon);
-                            // BeginUpdate/EndUpdate enclose one item only, so the list repaints
-                            // once for each new process.
-                            hlvProcesses.BeginUpdate();
                             // The PID is passed twice: as the image key here and as the visible
                             // text of subitem 1 on the next line.
                             NewlvItem = new ListViewItem(proccses.ProcessName, proccses.Id.ToString());//进程名称，进程PID
@@ -298,6 +295,9 @@ namespace ProcessManager
                                 case 5: NewlvItem.BackColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.DarkRed); NewlvItem.ForeColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.White); NewlvItem.SubItems.Add("★★★★★"); break;
                                 default: NewlvItem.BackColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.Lime); NewlvItem.SubItems.Add("☆☆☆☆☆"); break;
                             }
+                            // BeginUpdate/EndUpdate enclose one item only, so the list repaints
+                            // once for each new process. Nothing between them can throw.
+                            hlvProcesses.BeginUpdate();
                             hlvProcesses.Items.Add(NewlvItem);//创建新进程项
                             hlvProcesses.EndUpdate();
                             // The new row has already been added, so the announcement matches what
@@ -830,6 +830,7 @@ namespace ProcessManager
                 }
             }
             catch (ArgumentException) { }//进程已终止，运行程序出错
+            catch (System.InvalidOperationException) { }//进程已终止，运行程序出错
         }
         /// <summary>
         /// 获取进程窗口信息首次更新
@@ -850,9 +851,10 @@ namespace ProcessManager
                         // responsiveness are refreshed.
                         if (hlvpWindowInfo.Items.Count == 0)
                         {
-                            // MainModule throws Win32Exception when inaccessible. No catch here
-                            // handles that exception type.
-                            hIcon = System.Drawing.Icon.ExtractAssociatedIcon(MainProcess.MainModule.FileName);//从进程可执行文件中提取图标
+                            // MainModule throws Win32Exception when inaccessible. The window then
+                            // gets the default application icon.
+                            try { hIcon = System.Drawing.Icon.ExtractAssociatedIcon(MainProcess.MainModule.FileName); }//从进程可执行文件中提取图标
+                            catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException) { hIcon = SystemIcons.Application; }//需要管理员权限才能查看
                             // The image is stored under the PID, matching the image key passed to
                             // the item.
                             hpwImageList.Images.Add(MainProcess.Id.ToString(), hIcon);//记录文件图标
@@ -948,7 +950,6 @@ namespace ProcessManager
                     // Images.Add takes the PID as key. It runs once per process here, unlike the
                     // dedupe check used for module icons.
                     hpImageList.Images.Add(proccses.Id.ToString(), hIcon);
-                    hlvProcesses.BeginUpdate();
                     NewlvItem = new ListViewItem(proccses.ProcessName, proccses.Id.ToString());//进程名称，进程PID
                     NewlvItem.SubItems.Add(proccses.Id.ToString());//进程PID
                     try
@@ -984,6 +985,7 @@ namespace ProcessManager
                         case 5: NewlvItem.BackColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.DarkRed); NewlvItem.ForeColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.White); NewlvItem.SubItems.Add("★★★★★"); break;
                         default: NewlvItem.SubItems.Add("☆☆☆☆☆"); break;
                     }
+                    hlvProcesses.BeginUpdate();
                     hlvProcesses.Items.Add(NewlvItem);//新建进程项
                     hlvProcesses.EndUpdate();
                 }
@@ -1075,7 +1077,7 @@ namespace ProcessManager
                 MainProcess = Process.GetProcessById(Int32.Parse(hlvProcesses.SelectedItems[0].SubItems[1].Text));
                 try
                 {
-                    // BeginUpdate is paired with EndUpdate at the end of this try block.
+                    // BeginUpdate is paired with EndUpdate at the end of this try and in its catch.
                     hlvpInfo.BeginUpdate();
                     try
                     {
@@ -1180,7 +1182,7 @@ namespace ProcessManager
                     }
                     hlvpInfo.EndUpdate();
                 }
-                catch (System.InvalidOperationException) { }//进程已终止，运行程序出错
+                catch (System.InvalidOperationException) { hlvpInfo.EndUpdate(); }//进程已终止，运行程序出错
             }
             catch (ArgumentException) { }//进程已终止，运行程序出错
         }
@@ -1289,8 +1291,8 @@ namespace ProcessManager
             try//获取指定进程
             {
                 MainProcess = Process.GetProcessById(Int32.Parse(hlvProcesses.SelectedItems[0].SubItems[1].Text));
-                // Reading Threads on an exited process throws InvalidOperationException, which is
-                // not caught here.
+                // Reading Threads on an exited process throws InvalidOperationException, which the
+                // second catch takes.
                 foreach (ProcessThread thread in MainProcess.Threads)
                 {
                     // Each row has its own BeginUpdate/EndUpdate pair, so the list repaints once
@@ -1359,6 +1361,7 @@ namespace ProcessManager
                 }
             }
             catch (ArgumentException) { }//进程已终止，运行程序出错
+            catch (System.InvalidOperationException) { }//进程已终止，运行程序出错
         }
         /// <summary>
         /// 获取进程服务列表信息非首次更新
@@ -1465,7 +1468,8 @@ namespace ProcessManager
                     // exceeds 32 bits.
                     if (MainProcess.MainWindowHandle.ToInt32() != 0)
                     {
-                        hIcon = System.Drawing.Icon.ExtractAssociatedIcon(MainProcess.MainModule.FileName);//从进程可执行文件中提取图标
+                        try { hIcon = System.Drawing.Icon.ExtractAssociatedIcon(MainProcess.MainModule.FileName); }//从进程可执行文件中提取图标
+                        catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException) { hIcon = SystemIcons.Application; }//需要管理员权限才能查看
                         hpwImageList.Images.Add(MainProcess.Id.ToString(), hIcon);//记录文件图标
                         hlvpWindowInfo.BeginUpdate();
                         NewlvItem = new ListViewItem(MainProcess.MainWindowTitle, MainProcess.Id.ToString());//窗口标题
