@@ -201,6 +201,8 @@ namespace ProcessManager
                         // The balloon shows for 3000 ms. It is raised before the row is removed
                         // because it reads the name and PID from that row.
                         this.hMainNotifyIcon.ShowBalloonTip(3000, "退出任务", "映像名称: " + foundListViewItem.SubItems[0].Text + "；\nPID: " + foundListViewItem.SubItems[1].Text + "。", ToolTipIcon.Info);
+                        // The icon goes too, so a new process that reuses the PID gets its own.
+                        hpImageList.Images.RemoveByKey(foundListViewItem.SubItems[1].Text);
                         foundListViewItem.Remove();
                     }
                 }
@@ -642,9 +644,9 @@ namespace ProcessManager
             try//获取指定进程
             {
                 MainProcess = Process.GetProcessById(Int32.Parse(hlvProcesses.SelectedItems[0].SubItems[1].Text));
-                // Rows are pruned only when there are more rows than threads. Rows whose thread ID
-                // is gone are removed.
-                if (hlvpThreadsInfo.Items.Count > MainProcess.Threads.Count)
+                // Rows whose thread ID is gone are removed on every refresh, so a thread that ends
+                // while another starts does not keep its row.
+                if (hlvpThreadsInfo.Items.Count != 0)
                 {
                     SourceList = new List<string>();
                     foreach (ProcessThread thread in MainProcess.Threads)
