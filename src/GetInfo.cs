@@ -118,7 +118,7 @@ namespace ProcessManager
         /// <summary>
         /// 存储主窗口MainNotifyIcon的NotifyIcon变量
         /// </summary>
-        public NotifyIcon MainNotifyIconFlags
+        public NotifyIcon MainNotifyIcon
         {
             get { return hMainNotifyIcon; }
             set { hMainNotifyIcon = value; }
@@ -218,20 +218,20 @@ namespace ProcessManager
                 {
                     lvList.Add(foundListViewItem.SubItems[1].Text);
                 }
-                foreach (Process proccses in Process.GetProcesses())
+                foreach (Process process in Process.GetProcesses())
                 {
                     try
                     {
                         // Id.ToString() must match the PID text format stored in subitem 1, or the
                         // process would be added twice.
-                        if (lvList.Contains(proccses.Id.ToString()) == false)//原lvProcesses中无该进程
+                        if (lvList.Contains(process.Id.ToString()) == false)//原lvProcesses中无该进程
                         {
                             // Each missing or blank field among description, company and version
                             // adds one to the level. The shown checks give a level from 0 to 3.
                             VLevel = 0;//默认可信级别
                             try
                             {
-                                hPath = proccses.MainModule.FileName;
+                                hPath = process.MainModule.FileName;
                                 // Paths from the kernel can carry the "\??\" prefix. It is cut off
                                 // so the icon and version calls receive a normal file path.
                                 if (hPath.Substring(0, 4) == @"\??\")
@@ -256,32 +256,32 @@ namespace ProcessManager
                             catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException) { hIcon = SystemIcons.Application; }//32位任务没有权限读取64位进程
                             // The image key is the PID string. The new item names the same key as
                             // its image, so the two must stay in step.
-                            hpImageList.Images.Add(proccses.Id.ToString(), hIcon);
+                            hpImageList.Images.Add(process.Id.ToString(), hIcon);
                             // The PID is passed twice: as the image key here and as the visible
                             // text of subitem 1 on the next line.
-                            NewlvItem = new ListViewItem(proccses.ProcessName, proccses.Id.ToString());//进程名称，进程PID
-                            NewlvItem.SubItems.Add(proccses.Id.ToString());//进程PID
+                            NewlvItem = new ListViewItem(process.ProcessName, process.Id.ToString());//进程名称，进程PID
+                            NewlvItem.SubItems.Add(process.Id.ToString());//进程PID
                             try
                             {
-                                hTotalTime = proccses.TotalProcessorTime.Days.ToString("00") + "." + proccses.TotalProcessorTime.Hours.ToString("00") + ":" + proccses.TotalProcessorTime.Minutes.ToString("00") + ":" + proccses.TotalProcessorTime.Seconds.ToString("00") + "." + proccses.TotalProcessorTime.Milliseconds.ToString("000");//进程占用CPU时间
+                                hTotalTime = process.TotalProcessorTime.Days.ToString("00") + "." + process.TotalProcessorTime.Hours.ToString("00") + ":" + process.TotalProcessorTime.Minutes.ToString("00") + ":" + process.TotalProcessorTime.Seconds.ToString("00") + "." + process.TotalProcessorTime.Milliseconds.ToString("000");//进程占用CPU时间
                                 NewlvItem.SubItems.Add(hTotalTime);
                             }
                             catch(System.ComponentModel.Win32Exception) { NewlvItem.SubItems.Add("N/A"); }
-                            hWorkingSet = proccses.WorkingSet64 / 1024;//内存使用字节
+                            hWorkingSet = process.WorkingSet64 / 1024;//内存使用字节
                             NewlvItem.SubItems.Add(hWorkingSet.ToString("###,##0") + " K");
-                            hVirtualMemorySize = proccses.VirtualMemorySize64 / 1024;//虚拟内存大小
+                            hVirtualMemorySize = process.VirtualMemorySize64 / 1024;//虚拟内存大小
                             NewlvItem.SubItems.Add(hVirtualMemorySize.ToString("###,##0") + " K");
-                            hPrivateMemorySize = proccses.PrivateMemorySize64 / 1024;//内存专用字节
+                            hPrivateMemorySize = process.PrivateMemorySize64 / 1024;//内存专用字节
                             NewlvItem.SubItems.Add(hPrivateMemorySize.ToString("###,##0") + " K");
-                            hPagedSystemMemorySize = proccses.PagedSystemMemorySize64 / 1024;//分页池内存
+                            hPagedSystemMemorySize = process.PagedSystemMemorySize64 / 1024;//分页池内存
                             NewlvItem.SubItems.Add(hPagedSystemMemorySize.ToString("###,##0") + " K");
-                            hNonpagedSystemMemorySize = proccses.NonpagedSystemMemorySize64 / 1024;//非分页池内存
+                            hNonpagedSystemMemorySize = process.NonpagedSystemMemorySize64 / 1024;//非分页池内存
                             NewlvItem.SubItems.Add(hNonpagedSystemMemorySize.ToString("###,##0") + " K");
                             try
                             {
                                 // The start time shows as "hh:mm:ss yyyy/MM/dd", for example
                                 // "09:05:03 2020/01/02". Access denied gives N/A.
-                                hStartTime = proccses.StartTime.Hour.ToString("00") + ":" + proccses.StartTime.Minute.ToString("00") + ":" + proccses.StartTime.Second.ToString("00") + " " + proccses.StartTime.Year.ToString("0000") + "/" + proccses.StartTime.Month.ToString("00") + "/" + proccses.StartTime.Day.ToString("00");//进程启动时间
+                                hStartTime = process.StartTime.Hour.ToString("00") + ":" + process.StartTime.Minute.ToString("00") + ":" + process.StartTime.Second.ToString("00") + " " + process.StartTime.Year.ToString("0000") + "/" + process.StartTime.Month.ToString("00") + "/" + process.StartTime.Day.ToString("00");//进程启动时间
                                 NewlvItem.SubItems.Add(hStartTime);
                             }
                             catch (System.ComponentModel.Win32Exception) { NewlvItem.SubItems.Add("N/A"); }
@@ -304,7 +304,7 @@ namespace ProcessManager
                             hlvProcesses.EndUpdate();
                             // The new row has already been added, so the announcement matches what
                             // the list shows.
-                            this.hMainNotifyIcon.ShowBalloonTip(3000, "新建任务", "映像名称: " + proccses.ProcessName + "；\nPID: " + proccses.Id.ToString() + "。", ToolTipIcon.Info);
+                            this.hMainNotifyIcon.ShowBalloonTip(3000, "新建任务", "映像名称: " + process.ProcessName + "；\nPID: " + process.Id.ToString() + "。", ToolTipIcon.Info);
                         }
                     }
                     catch (System.InvalidOperationException) { }//进程已终止，运行程序出错
@@ -921,14 +921,14 @@ namespace ProcessManager
             // This appends one row for every running process. The list is expected to be empty,
             // since no existing PID is checked.
             Process[] processes = Process.GetProcesses();
-            foreach (Process proccses in processes)//获取当前进程列表
+            foreach (Process process in processes)//获取当前进程列表
             {
                 try
                 {
                     VLevel = 0;//默认可信级别
                     try
                     {
-                        hPath = proccses.MainModule.FileName;
+                        hPath = process.MainModule.FileName;
                         if(hPath.Substring(0, 4) == @"\??\")
                         {
                             hFileName = hPath.Substring(4, hPath.Length - 4);
@@ -951,28 +951,28 @@ namespace ProcessManager
                     catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is FileNotFoundException) { hIcon = System.Drawing.SystemIcons.Application; }//32位任务没有权限读取64位进程
                     // Images.Add takes the PID as key. It runs once per process here, unlike the
                     // dedupe check used for module icons.
-                    hpImageList.Images.Add(proccses.Id.ToString(), hIcon);
-                    NewlvItem = new ListViewItem(proccses.ProcessName, proccses.Id.ToString());//进程名称，进程PID
-                    NewlvItem.SubItems.Add(proccses.Id.ToString());//进程PID
+                    hpImageList.Images.Add(process.Id.ToString(), hIcon);
+                    NewlvItem = new ListViewItem(process.ProcessName, process.Id.ToString());//进程名称，进程PID
+                    NewlvItem.SubItems.Add(process.Id.ToString());//进程PID
                     try
                     {
-                        hTotalTime = proccses.TotalProcessorTime.Days.ToString("00") + "." + proccses.TotalProcessorTime.Hours.ToString("00") + ":" + proccses.TotalProcessorTime.Minutes.ToString("00") + ":" + proccses.TotalProcessorTime.Seconds.ToString("00") + "." + proccses.TotalProcessorTime.Milliseconds.ToString("000");//进程占用CPU时间
+                        hTotalTime = process.TotalProcessorTime.Days.ToString("00") + "." + process.TotalProcessorTime.Hours.ToString("00") + ":" + process.TotalProcessorTime.Minutes.ToString("00") + ":" + process.TotalProcessorTime.Seconds.ToString("00") + "." + process.TotalProcessorTime.Milliseconds.ToString("000");//进程占用CPU时间
                         NewlvItem.SubItems.Add(hTotalTime);
                     }
                     catch (System.ComponentModel.Win32Exception) { NewlvItem.SubItems.Add("N/A"); }
-                    hWorkingSet = proccses.WorkingSet64 / 1024;//内存使用字节
+                    hWorkingSet = process.WorkingSet64 / 1024;//内存使用字节
                     NewlvItem.SubItems.Add(hWorkingSet.ToString("###,##0") + " K");
-                    hVirtualMemorySize = proccses.VirtualMemorySize64 / 1024;//虚拟内存大小
+                    hVirtualMemorySize = process.VirtualMemorySize64 / 1024;//虚拟内存大小
                     NewlvItem.SubItems.Add(hVirtualMemorySize.ToString("###,##0") + " K");
-                    hPrivateMemorySize = proccses.PrivateMemorySize64 / 1024;//内存专用字节
+                    hPrivateMemorySize = process.PrivateMemorySize64 / 1024;//内存专用字节
                     NewlvItem.SubItems.Add(hPrivateMemorySize.ToString("###,##0") + " K");
-                    hPagedSystemMemorySize = proccses.PagedSystemMemorySize64 / 1024;//分页池内存
+                    hPagedSystemMemorySize = process.PagedSystemMemorySize64 / 1024;//分页池内存
                     NewlvItem.SubItems.Add(hPagedSystemMemorySize.ToString("###,##0") + " K");
-                    hNonpagedSystemMemorySize = proccses.NonpagedSystemMemorySize64 / 1024;//非分页池内存
+                    hNonpagedSystemMemorySize = process.NonpagedSystemMemorySize64 / 1024;//非分页池内存
                     NewlvItem.SubItems.Add(hNonpagedSystemMemorySize.ToString("###,##0") + " K");
                     try
                     {
-                        hStartTime = proccses.StartTime.Hour.ToString("00") + ":" + proccses.StartTime.Minute.ToString("00") + ":" + proccses.StartTime.Second.ToString("00") + " " + proccses.StartTime.Year.ToString("0000") + "/" + proccses.StartTime.Month.ToString("00") + "/" + proccses.StartTime.Day.ToString("00");//进程启动时间
+                        hStartTime = process.StartTime.Hour.ToString("00") + ":" + process.StartTime.Minute.ToString("00") + ":" + process.StartTime.Second.ToString("00") + " " + process.StartTime.Year.ToString("0000") + "/" + process.StartTime.Month.ToString("00") + "/" + process.StartTime.Day.ToString("00");//进程启动时间
                         NewlvItem.SubItems.Add(hStartTime);
                     }
                     catch (System.ComponentModel.Win32Exception) { NewlvItem.SubItems.Add("N/A"); }
@@ -1381,27 +1381,27 @@ namespace ProcessManager
                     MainManagementObjectSearcher = new ManagementObjectSearcher(new SelectQuery("SELECT * FROM Win32_Service WHERE ProcessId=" + MainProcess.Id));//查询matched WMI服务
                     // All service rows share one resource icon, stored under the PID key.
                     hpsImageList.Images.Add(MainProcess.Id.ToString(), Resources.Services);//缓冲服务图标
-                    foreach (ManagementObject ess in MainManagementObjectSearcher.Get())
+                    foreach (ManagementObject service in MainManagementObjectSearcher.Get())
                     {
                         try
                         {
                             // A null DisplayName throws NullReferenceException, and the catch
                             // below skips the whole service.
-                            NewlvItem = new ListViewItem(ess["DisplayName"].ToString(), MainProcess.Id.ToString());//服务显示名称
+                            NewlvItem = new ListViewItem(service["DisplayName"].ToString(), MainProcess.Id.ToString());//服务显示名称
                             try
                             {
                                 // Description is often null, so it has its own catch and shows
                                 // N/A.
-                                NewlvItem.SubItems.Add(ess["Description"].ToString());//服务描述
+                                NewlvItem.SubItems.Add(service["Description"].ToString());//服务描述
                             }
                             catch (System.NullReferenceException)
                             {
                                 NewlvItem.SubItems.Add("N/A");//服务描述
                             }
-                            NewlvItem.SubItems.Add(ess["ServiceType"].ToString());//服务类型
+                            NewlvItem.SubItems.Add(service["ServiceType"].ToString());//服务类型
                             // The raw WMI state is kept unless it matches one of the names below.
-                            hState = ess["State"].ToString();
-                            switch (ess["State"].ToString())//服务状态
+                            hState = service["State"].ToString();
+                            switch (service["State"].ToString())//服务状态
                             {
                                 case "ContinuePending":
                                     hState = "即将继续";
@@ -1427,8 +1427,8 @@ namespace ProcessManager
                             }
                             NewlvItem.SubItems.Add(hState);
                             // The raw start mode is kept for values not mapped below.
-                            string StartMode = ess["StartMode"].ToString();
-                            switch (ess["StartMode"].ToString())//启动类型
+                            string StartMode = service["StartMode"].ToString();
+                            switch (service["StartMode"].ToString())//启动类型
                             {
                                 case "Auto":
                                     StartMode = "自动";
@@ -1443,8 +1443,8 @@ namespace ProcessManager
                             NewlvItem.SubItems.Add(StartMode);
                             // A null StartName or PathName also skips the service through the
                             // outer catch.
-                            NewlvItem.SubItems.Add(ess["StartName"].ToString());//服务登录的帐户名称
-                            NewlvItem.SubItems.Add(ess["PathName"].ToString());//服务可执行文件路径名
+                            NewlvItem.SubItems.Add(service["StartName"].ToString());//服务登录的帐户名称
+                            NewlvItem.SubItems.Add(service["PathName"].ToString());//服务可执行文件路径名
                             hlvpService.Items.Add(NewlvItem);//新建服务项
                         }
                         catch (System.NullReferenceException) { }//跳过服务的加载

@@ -116,7 +116,7 @@ namespace ProcessManager
             hGetInfo.MainlvpThreadsInfo = lvpThreadsInfo;
             hGetInfo.MainlvpService = lvpService;
             hGetInfo.MainlvpWindowInfo = lvpWindowInfo;
-            hGetInfo.MainNotifyIconFlags = MainNotifyIcon;
+            hGetInfo.MainNotifyIcon = MainNotifyIcon;
             hMainModule.MainlvFilter = lvFilter;
             lvProcesses.SmallImageList = hGetInfo.pImageList;
             lvpModulesInfo.SmallImageList = hGetInfo.pmImageList;
