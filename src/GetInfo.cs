@@ -435,27 +435,25 @@ namespace ProcessManager
                                     {
                                         hlvpInfo.Items[14].Text = "I/O 读取:" + targetProcess["ReadOperationCount"].ToString();
                                     }
-                                    // WMI property lookup ignores case, so "ReadTransFerCount"
-                                    // matches the class property.
-                                    if (hlvpInfo.Items[15].Text != ("I/O 读取字节:" + targetProcess["ReadTransFerCount"].ToString()))
+                                    if (hlvpInfo.Items[15].Text != ("I/O 读取字节:" + targetProcess["ReadTransferCount"].ToString()))
                                     {
-                                        hlvpInfo.Items[15].Text = "I/O 读取字节:" + targetProcess["ReadTransFerCount"].ToString();
+                                        hlvpInfo.Items[15].Text = "I/O 读取字节:" + targetProcess["ReadTransferCount"].ToString();
                                     }
                                     if (hlvpInfo.Items[16].Text != ("I/O 写入:" + targetProcess["WriteOperationCount"].ToString()))
                                     {
                                         hlvpInfo.Items[16].Text = "I/O 写入:" + targetProcess["WriteOperationCount"].ToString();
                                     }
-                                    if (hlvpInfo.Items[17].Text != ("I/O 写入字节:" + targetProcess["WriteTransFerCount"].ToString()))
+                                    if (hlvpInfo.Items[17].Text != ("I/O 写入字节:" + targetProcess["WriteTransferCount"].ToString()))
                                     {
-                                        hlvpInfo.Items[17].Text = "I/O 写入字节:" + targetProcess["WriteTransFerCount"].ToString();
+                                        hlvpInfo.Items[17].Text = "I/O 写入字节:" + targetProcess["WriteTransferCount"].ToString();
                                     }
                                     if (hlvpInfo.Items[18].Text != ("I/O 其他:" + targetProcess["OtherOperationCount"].ToString()))
                                     {
                                         hlvpInfo.Items[18].Text = "I/O 其他:" + targetProcess["OtherOperationCount"].ToString();
                                     }
-                                    if (hlvpInfo.Items[19].Text != ("I/O 其他字节:" + targetProcess["OtherTransFerCount"].ToString()))
+                                    if (hlvpInfo.Items[19].Text != ("I/O 其他字节:" + targetProcess["OtherTransferCount"].ToString()))
                                     {
-                                        hlvpInfo.Items[19].Text = "I/O 其他字节:" + targetProcess["OtherTransFerCount"].ToString();
+                                        hlvpInfo.Items[19].Text = "I/O 其他字节:" + targetProcess["OtherTransferCount"].ToString();
                                     }
                                 }
                                 catch (System.NullReferenceException)
@@ -1152,11 +1150,11 @@ namespace ProcessManager
                             {
                                 hlvpInfo.Items.Add("页面错误:" + targetProcess["PageFaults"].ToString());
                                 hlvpInfo.Items.Add("I/O 读取:" + targetProcess["ReadOperationCount"].ToString());
-                                hlvpInfo.Items.Add("I/O 读取字节:" + targetProcess["ReadTransFerCount"].ToString());
+                                hlvpInfo.Items.Add("I/O 读取字节:" + targetProcess["ReadTransferCount"].ToString());
                                 hlvpInfo.Items.Add("I/O 写入:" + targetProcess["WriteOperationCount"].ToString());
-                                hlvpInfo.Items.Add("I/O 写入字节:" + targetProcess["WriteTransFerCount"].ToString());
+                                hlvpInfo.Items.Add("I/O 写入字节:" + targetProcess["WriteTransferCount"].ToString());
                                 hlvpInfo.Items.Add("I/O 其他:" + targetProcess["OtherOperationCount"].ToString());
-                                hlvpInfo.Items.Add("I/O 其他字节:" + targetProcess["OtherTransFerCount"].ToString());
+                                hlvpInfo.Items.Add("I/O 其他字节:" + targetProcess["OtherTransferCount"].ToString());
                             }
                             catch (System.NullReferenceException)
                             {
