@@ -124,9 +124,9 @@ namespace ProcessManager
             set { hMainNotifyIcon = value; }
         }
         #endregion
-        #region 首次更新
+        #region 非首次更新
         /// <summary>
-        /// 获取进程性能列表信息首次更新
+        /// 获取进程性能列表信息非首次更新
         /// </summary>
         public void GetProcessesInfoUpdate()
         {
@@ -312,7 +312,7 @@ namespace ProcessManager
             }
         }
         /// <summary>
-        /// 获取指定进程相关细节信息首次更新
+        /// 获取指定进程相关细节信息非首次更新
         /// </summary>
         public void GetProcessInfoUpdate()
         {
@@ -485,7 +485,7 @@ namespace ProcessManager
             }
         }
         /// <summary>
-        /// 获取进程模块列表信息首次更新
+        /// 获取进程模块列表信息非首次更新
         /// </summary>
         public void GetProcessModulesInfoUpdate()
         {
@@ -633,7 +633,7 @@ namespace ProcessManager
             catch (ArgumentException) { }//进程已终止，运行程序出错
         }
         /// <summary>
-        /// 获取进程线程信息首次更新
+        /// 获取进程线程信息非首次更新
         /// </summary>
         public void GetProcessThreadsInfoUpdate()
         {
@@ -833,7 +833,7 @@ namespace ProcessManager
             catch (System.InvalidOperationException) { }//进程已终止，运行程序出错
         }
         /// <summary>
-        /// 获取进程窗口信息首次更新
+        /// 获取进程窗口信息非首次更新
         /// </summary>
         public void GetProcessWindowInfoUpdate()
         {
@@ -910,9 +910,9 @@ namespace ProcessManager
             catch (ArgumentException) { }//进程已终止，运行程序出错
         }
         #endregion
-        #region 非首次更新
+        #region 首次更新
         /// <summary>
-        /// 获取进程性能列表信息非首次更新
+        /// 获取进程性能列表信息首次更新
         /// </summary>
         public void GetProcessesInfo()
         {
@@ -993,7 +993,7 @@ namespace ProcessManager
             }
         }
         /// <summary>
-        /// 获取进程文件列表信息非首次更新
+        /// 获取进程文件列表信息首次更新
         /// </summary>
         public void GetProcessFile()
         {
@@ -1066,7 +1066,7 @@ namespace ProcessManager
             catch (ArgumentException) { }//进程已终止，运行程序出错
         }
         /// <summary>
-        /// 获取指定进程相关细节信息非首次更新
+        /// 获取指定进程相关细节信息首次更新
         /// </summary>
         public void GetProcessInfo()
         {
@@ -1187,7 +1187,7 @@ namespace ProcessManager
             catch (ArgumentException) { }//进程已终止，运行程序出错
         }
         /// <summary>
-        /// 获取进程模块列表信息非首次更新
+        /// 获取进程模块列表信息首次更新
         /// </summary>
         public void GetProcessModulesInfo()
         {
@@ -1283,7 +1283,7 @@ namespace ProcessManager
             catch (ArgumentException) { }//进程已终止，运行程序出错
         }
         /// <summary>
-        /// 获取进程线程信息非首次更新
+        /// 获取进程线程信息首次更新
         /// </summary>
         public void GetProcessThreadsInfo()
         {
@@ -1364,7 +1364,7 @@ namespace ProcessManager
             catch (System.InvalidOperationException) { }//进程已终止，运行程序出错
         }
         /// <summary>
-        /// 获取进程服务列表信息非首次更新
+        /// 获取进程服务列表信息首次更新
         /// </summary>
         public void GetProcessService()
         {
@@ -1453,7 +1453,7 @@ namespace ProcessManager
             catch (ArgumentException) { }//进程已终止，运行程序出错
         }
         /// <summary>
-        /// 获取进程窗口信息非首次更新
+        /// 获取进程窗口信息首次更新
         /// </summary>
         public void GetProcessWindowInfo()
         {
