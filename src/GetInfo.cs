@@ -918,8 +918,7 @@ namespace ProcessManager
         {
             // This appends one row for every running process. The list is expected to be empty,
             // since no existing PID is checked.
-            Process[] processes = Process.GetProcesses();
-            foreach (Process process in processes)//获取当前进程列表
+            foreach (Process process in Process.GetProcesses())//获取当前进程列表
             {
                 try
                 {

@@ -32,7 +32,7 @@ namespace ProcessManager
             // line.
             string fileName = Application.StartupPath + @"\FilterLog.dat";
             if (File.Exists(fileName)) {
-                FileStream fs = new FileStream(Application.StartupPath + @"\FilterLog.dat", FileMode.Open, FileAccess.Read);
+                FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 StreamReader sr = new StreamReader(fs, Encoding.UTF8);
                 List<string> lFilter = new List<string>();
                 // All lines are read before any row is added. An IOException while reading leaves
@@ -132,26 +132,26 @@ namespace ProcessManager
                     sw.WriteLine();
                     try {
                         // Local start time, written as HH:mm:ss followed by yyyy/MM/dd.
-                        string dStartTime = pProcess.StartTime.Hour.ToString("00") + ":" +
+                        string strStartTime = pProcess.StartTime.Hour.ToString("00") + ":" +
                                                 pProcess.StartTime.Minute.ToString("00") + ":" +
                                                 pProcess.StartTime.Second.ToString("00") + " " +
                                                 pProcess.StartTime.Year.ToString("0000") + "/" +
                                                 pProcess.StartTime.Month.ToString("00") + "/" +
                                                 pProcess.StartTime.Day.ToString("00");
-                        sw.WriteLine("启动时间:" + dStartTime);
+                        sw.WriteLine("启动时间:" + strStartTime);
                     } catch (System.ComponentModel.Win32Exception) {
                         sw.WriteLine("启动时间:N/A");
                     }
                     sw.WriteLine();
                     try {
-                        string strFileName2 = pProcess.MainModule.FileName;
+                        string strPath = pProcess.MainModule.FileName;
                         string strMainModuleFileName = null;
                         // Strips the "\??\" prefix so FileVersionInfo and FileInfo receive an
                         // ordinary Win32 path.
-                        if (strFileName2.Substring(0, 4).ToString() == @"\??\") {
-                            strMainModuleFileName = strFileName2.Substring(4, strFileName2.Length - 4);
+                        if (strPath.Substring(0, 4) == @"\??\") {
+                            strMainModuleFileName = strPath.Substring(4, strPath.Length - 4);
                         } else {
-                            strMainModuleFileName = strFileName2;
+                            strMainModuleFileName = strPath;
                         }
                         // One point each for a missing or blank description, company or version,
                         // so the score ranges from 0 to 3.
