@@ -196,7 +196,7 @@ namespace ProcessManager
                         }
                         catch (System.InvalidOperationException) { }//进程已终止，运行程序出错
                     }
-                    catch (ArgumentException)//job任务退出
+                    catch (ArgumentException)//任务退出
                     {
                         // The balloon shows for 3000 ms. It is raised before the row is removed
                         // because it reads the name and PID from that row.
@@ -1375,7 +1375,7 @@ namespace ProcessManager
                 {
                     // Win32_Service's ProcessId matches every service sharing this host process,
                     // so a service host can yield several rows.
-                    MainManagementObjectSearcher = new ManagementObjectSearcher(new SelectQuery("SELECT * FROM Win32_Service WHERE ProcessId=" + MainProcess.Id));//查询matched WMI服务
+                    MainManagementObjectSearcher = new ManagementObjectSearcher(new SelectQuery("SELECT * FROM Win32_Service WHERE ProcessId=" + MainProcess.Id));//查询该进程的WMI服务
                     // All service rows share one resource icon, stored under the PID key.
                     hpsImageList.Images.Add(MainProcess.Id.ToString(), Resources.Services);//缓冲服务图标
                     foreach (ManagementObject service in MainManagementObjectSearcher.Get())
